@@ -34,7 +34,7 @@ public static class ExampleScene
 		GameObject ball = new GameObject("Player");
 		ball.AddComponent<Rigidbody>();
 		var score = ball.AddComponent<PlayerScore>();
-		score.multiplier = 5f;
+		score.multiplier = 9f;
 		var player = ball.AddComponent<Player>();
 		player.moveSpeedSide = 60f;
 		player.moveSpeedUpDwn = 60f;
