@@ -125,7 +125,7 @@ public class UILaneMessage : CB_DestroyableSingleton<UILaneMessage>
             {
                 // Undoes the GUI scaling so the label keeps the same on-screen size. For example,
                 // a FixedHeight of 720 on a 1080-pixel camera gives a scale of about 0.667.
-                lblTransform.localScale = Vector3.one * (manager.FixedHeight / mainCamera.pixelHeight);
+                lblTransform.localScale = Vector3.one * (1f * manager.FixedHeight / mainCamera.pixelHeight);
             }
             else
             {
