@@ -53,9 +53,9 @@ public class UIMessageDisplay : MonoBehaviour {
         lbl.Update();
         
         // Remove old messages
-        if( messages.Count > messageCap )
+        if( messages.Count >= messageCap )
         {
-            for( int i = messageCap; i < messages.Count; i++ )
+            for( int i = messages.Count; i >= messageCap; i-- )
             {
                 RemoveMessage(0);
             }
