@@ -38,8 +38,8 @@ namespace UnityEngine
 		}
 
 		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
-		public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
-		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+		internal static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
+		internal static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return a + (b - a) * Mathf.Clamp01(t); }
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -75,7 +75,7 @@ namespace UnityEngine
 		public static Quaternion Inverse(Quaternion q) { return From(N.Quaternion.Inverse(q.ToNumerics())); }
 		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return From(N.Quaternion.Slerp(a.ToNumerics(), b.ToNumerics(), Mathf.Clamp01(t))); }
 
-		public static Quaternion AngleAxis(float angle, Vector3 axis)
+		internal static Quaternion AngleAxis(float angle, Vector3 axis)
 		{
 			return From(N.Quaternion.CreateFromAxisAngle(N.Vector3.Normalize(axis.ToNumerics()), angle * Mathf.Deg2Rad));
 		}
@@ -119,18 +119,18 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public const float Deg2Rad = (float)System.Math.PI / 180f;
-		public const float Rad2Deg = 180f / (float)System.Math.PI;
+		internal const float Deg2Rad = (float)System.Math.PI / 180f;
+		internal const float Rad2Deg = 180f / (float)System.Math.PI;
 
 		public static float Abs(float f) { return System.Math.Abs(f); }
 		public static float Min(float a, float b) { return System.Math.Min(a, b); }
 		public static float Max(float a, float b) { return System.Math.Max(a, b); }
 		public static int FloorToInt(float f) { return (int)System.Math.Floor(f); }
-		public static float Sqrt(float f) { return (float)System.Math.Sqrt(f); }
-		public static float Asin(float f) { return (float)System.Math.Asin(f); }
-		public static float Atan2(float y, float x) { return (float)System.Math.Atan2(y, x); }
-		public static float Clamp(float v, float min, float max) { return Min(Max(v, min), max); }
-		public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
-		public static float Repeat(float t, float length) { return t - (float)System.Math.Floor(t / length) * length; }
+		internal static float Sqrt(float f) { return (float)System.Math.Sqrt(f); }
+		internal static float Asin(float f) { return (float)System.Math.Asin(f); }
+		internal static float Atan2(float y, float x) { return (float)System.Math.Atan2(y, x); }
+		internal static float Clamp(float v, float min, float max) { return Min(Max(v, min), max); }
+		internal static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
+		internal static float Repeat(float t, float length) { return t - (float)System.Math.Floor(t / length) * length; }
 	}
 }

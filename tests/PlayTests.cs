@@ -29,7 +29,7 @@ public class PlayTests : SceneTest
 	{
 		Transform building = SpawnBuilding(new Vector3(0f, -300f, 40f));
 		Frames(30, KeyCode.RightArrow, KeyCode.UpArrow);
-		Assert.Equal(30f * Mathf.Sqrt(0.5f), player.velocity.x, 0);
+		Assert.Equal(30f * System.MathF.Sqrt(0.5f), player.velocity.x, 0);
 		Assert.Equal(player.velocity.x, player.velocity.z, 3);
 		Assert.True(building.position.x < -5f && building.position.z < 35f);
 	}
