@@ -371,7 +371,7 @@ namespace UnityEngine
 				b.Call("Start");
 			}
 			foreach (var b in behaviours)
-				if (b.m_started && b.enabled && b.gameObject != null && b.gameObject.activeInHierarchy)
+				if (b.enabled && b.gameObject.activeInHierarchy)
 					b.Call("Update");
 			Collide();
 		}
