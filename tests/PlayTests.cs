@@ -13,6 +13,7 @@ public class PlayTests : SceneTest
 		Frames(30);
 		Assert.Equal(-(100f + 100f * 150.5f / 300f) * (1f - 0.05f / 60f), player.velocity.y, 2);
 		Assert.Equal(65f + 35f * 150.5f / 600f, Camera.main.fieldOfView, 2);
+		// Half a second at the mean fall speed of those frames.
 		Assert.Equal(-300f + 150.125f / 2f, building.position.y, 0);
 		player.gameTime = 700f;
 		Frames(1);
