@@ -19,10 +19,10 @@ public class dfControl : MonoBehaviour
 	/// <summary>The GUI manager on this control's object or the nearest one above it.</summary>
 	public dfGUIManager GetManager()
 	{
-		for (Transform t = transform; t != null; t = t.parent)
-			if (t.GetComponent<dfGUIManager>() != null)
-				return t.GetComponent<dfGUIManager>();
-		return null;
+		dfGUIManager manager = null;
+		for (Transform t = transform; manager == null && t != null; t = t.parent)
+			manager = t.GetComponent<dfGUIManager>();
+		return manager;
 	}
 
 	public virtual void Update() {}
