@@ -97,6 +97,7 @@ public class Player : CB_DestroyableSingleton<Player>
 	{
 		if (m_attachedLanes.bottom > m_transform.position.y) {
 			Detach();
+			return;
 		}
 
 		// The facing is read before Detach, because sideVector returns zero once the state is

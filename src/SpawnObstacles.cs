@@ -37,13 +37,13 @@ public class SpawnObstacles : MonoBehaviour
 		for (int i = 0; i < spawnsPerRound; i++) {
 			float x = Random.Range(-spawnSideDistance, spawnSideDistance);
 			// The value is snapped to a spawnGridSize grid in offset space and then converted
-			// back. For example, x 7 with offset 0 gives (int)(1.4 + 0.5) = 1, so 5.
-			x = (int)((x + pOffset.x) / spawnGridSize + 0.5f);
+			// back. For example, x 7 with offset 0 gives Mathf.FloorToInt(1.4 + 0.5) = 1, so 5.
+			x = Mathf.FloorToInt((x + pOffset.x) / spawnGridSize + 0.5f);
 			x *= spawnGridSize;
 			x -= pOffset.x;
 			
 			float z = Random.Range(-spawnSideDistance, spawnSideDistance);
-			z = (int)((z + pOffset.z) / spawnGridSize + 0.5f);
+			z = Mathf.FloorToInt((z + pOffset.z) / spawnGridSize + 0.5f);
 			z *= spawnGridSize;
 			z -= pOffset.z;
 			
