@@ -62,7 +62,7 @@ static class Program
 				var heights = player.m_attachedLanes.windows[lane].Select(w => w.position.y).OrderBy(Math.Abs).ToList();
 				s += " | L" + lane + (heights.Count > 0 ? string.Format(" window {0:+0.0;-0.0}", heights[0]) : " no window");
 			}
-		foreach (dfLabel label in labels.Where(l => l.transform.parent == CB_DestroyableSingleton<UILaneMessage>.Instance.transform))
+		foreach (dfLabel label in labels.Where(l => l.transform.parent == UILaneMessage.Instance.transform))
 			s += string.Format("\n  notice \"{0}\" at {1}", label.Text, (Vector2)label.RelativePosition);
 		foreach (dfLabel label in labels.Where(l => l.transform.parent == UIMessageDisplay.Instance.transform && l.IsVisible))
 			s += string.Format("\n  message \"{0}\" opacity {1:F2}", label.Text, label.Opacity);

@@ -38,7 +38,7 @@ public class PlayerScore : MonoBehaviour
 		money += score;
 		multiplier += 0.1f;
 
-		CB_DestroyableSingleton<UILaneMessage>.Instance.DefaultMessage(lane, "+ $ " + score.ToString());
+		UILaneMessage.Instance.DefaultMessage(lane, "+ $ " + score.ToString());
 
 		MasterAudio.PlaySound3DAtVector3("coinSfx", Vector3.zero);
 	}
@@ -47,7 +47,7 @@ public class PlayerScore : MonoBehaviour
 	{
 		multiplier -= 0.05f;
 
-		CB_DestroyableSingleton<UILaneMessage>.Instance.WarningMessage(lane, "MISS!");
+		UILaneMessage.Instance.WarningMessage(lane, "MISS!");
 		MasterAudio.PlaySound3DAtVector3("missSfx", Vector3.zero);
 	}	
 

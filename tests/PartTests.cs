@@ -62,7 +62,7 @@ public class PartTests : SceneTest
 		Frames(30);
 		Assert.Equal(90f, rotator.transform.localEulerAngles.y, 1);
 
-		var laneMessage = CB_DestroyableSingleton<UILaneMessage>.Instance;
+		var laneMessage = UILaneMessage.Instance;
 		laneMessage.AddMessage(Vector3.zero, "Turned", new Color(), new Color(), new Color(), new Color(), Quaternion.Euler(new Vector3(0f, 0f, 90f)));
 		dfLabel notice = Labels(laneMessage).Single();
 		Assert.Equal(0f, (notice.GetComponent<dfTweenVector3>().EndValue - new Vector3(-25f, 0f, 0f)).magnitude, 3);
