@@ -47,7 +47,7 @@ public class SpawnObstacles : MonoBehaviour
 			z *= spawnGridSize;
 			z -= pOffset.z;
 			
-			var go = PathologicalGames.PoolManager.Pools["Buildings"].Spawn(prefab, new Vector3(x, 0f, z) + spawnOffset, Quaternion.identity);
+			PathologicalGames.PoolManager.Pools["Buildings"].Spawn(prefab, new Vector3(x, 0f, z) + spawnOffset, Quaternion.identity);
 		}
 	}
 }

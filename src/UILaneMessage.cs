@@ -81,8 +81,7 @@ public class UILaneMessage : CB_DestroyableSingleton<UILaneMessage>
     public Vector3 lanePos(int lane)
     {
         // The lane centre is scaled and then taken from laneSpace local space into world space.
-        Vector3 pos = laneSpace.TransformPoint(Player.Instance.m_attachedLanes.LaneCenter(lane) * 0.72f);
-        return pos;
+        return laneSpace.TransformPoint(Player.Instance.m_attachedLanes.LaneCenter(lane) * 0.72f);
     }
 
     public Quaternion laneRotation()

@@ -16,6 +16,6 @@ public class UITimer : MonoBehaviour {
         // Accumulates scaled frame time, so the display stops while Time.timeScale is 0.
         m_time += Time.deltaTime;
         TimeSpan timeSpan = TimeSpan.FromSeconds(m_time);
-        m_label.Text = (string.Format("{1:D2} : {2:D2} : {3:D2}", timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds, timeSpan.Milliseconds));
+        m_label.Text = string.Format("{1:D2} : {2:D2} : {3:D2}", timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds, timeSpan.Milliseconds);
 	}
 }
