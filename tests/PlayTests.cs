@@ -119,11 +119,11 @@ public class PlayTests : SceneTest
 		Assert.Equal(0.6f, player.score.multiplier, 4);
 		Assert.Contains("[sound] coinSfx", m_console.ToString());
 
-		dfLabel notice = Labels(UILaneMessage.Instance).Single();
+		var laneMessage = UILaneMessage.Instance;
+		dfLabel notice = Labels(laneMessage).Single();
 		Assert.Equal("+ $ 150", notice.Text);
 		float scale = 720f / 1080f;
 		Assert.Equal(scale, notice.transform.localScale.x, 4);
-		var laneMessage = UILaneMessage.Instance;
 		Vector2 lanePoint = laneMessage.manager.ScreenToGui(Camera.main.WorldToScreenPoint(laneMessage.lanePos(1)));
 		Assert.Equal(lanePoint.x, notice.RelativePosition.x + notice.Width / 2f * scale, 2);
 		Frames(59);
